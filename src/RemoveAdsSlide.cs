@@ -1,0 +1,14 @@
+using UnityEngine;
+using BitAnalytics;
+
+public class RemoveAdsSlide : MonoBehaviour {
+
+	public void GoToStore(){
+		Analytics.Event("Tapped Remove Ads");
+		Analytics.Event("Slides:RemoveAds:Clicked");
+	}
+
+	void OnEnable () {
+		Analytics.Event("Slides:RemoveAds:Shown");
+	}
+}

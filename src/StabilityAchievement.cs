@@ -1,0 +1,58 @@
+using UnityEngine;
+
+public class StabilityAchievement : MonoBehaviour
+{
+    public StabilityAchievements type;
+
+    bool shaken;
+    public int amount = 25;
+
+    void Start()
+    {
+        Subscribe();
+    }
+
+    void OnDestroy()
+    {
+        Unsubscribe();
+    }
+
+    void Subscribe()
+    {
+        MainCamera.OnCameraShake += Shake;
+        ScoreKeeper.OnScoreUpdated += CheckAchievement;
+    }
+
+    void CheckAchievement(int num)
+    {
+        if (num > amount && !shaken)
+        {
+            Achievements.UnlockAchievement(GetAchievement());
+        }
+    }
+
+    void Unsubscribe()
+    {
+        MainCamera.OnCameraShake -= Shake;
+        ScoreKeeper.OnScoreUpdated -= CheckAchievement;
+    }
+
+    void Shake(float duration)
+    {
+        shaken = true;
+    }
+
+    public int GetAchievement()
+    {
+        switch (type)
+        {
+            case StabilityAchievements.BirdWatching:
+                return 13;
+
+            case StabilityAchievements.Coconuts:
+                return 14;
+        }
+
+        return -1;
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class iOSNotificationRegister : MonoBehaviour
+{
+
+	void Start () {
+	}
+}

@@ -156,7 +156,7 @@ public class AudioManager : MonoBehaviour
 		return PlaySound(clip, volume, pitch, loop);
 	}
 
-	public static AudioSource PlaySound(AudioClip clip, float volume, float pitch, bool loop = false)
+	public static AudioSource PlaySound(AudioClip clip, float volume = 1, float pitch = 1, bool loop = false)
 	{
 		if(Settings.SoundEffects < 0.01f)
 			return null;

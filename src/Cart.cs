@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using UnityEngine.Serialization;
 using System.Collections;
+using LANTAVAN.Server;
 
 /// <summary>
 /// Travels Slope.path from parameter 1 down to 0. Reaching 0 costs a life and deactivates the cart.

@@ -1,4 +1,4 @@
-using NorleBex;
+using BitAnalytics;
 
 public class FreeGiftPopup : Popup {
     public PrizeScreen prize;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.SocialPlatforms;
 using System;
 using System.Runtime.InteropServices;
 using GooglePlayGames;

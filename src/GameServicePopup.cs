@@ -1,4 +1,4 @@
-using NorleBex;
+using BitAnalytics;
 
 public class GameServicePopup : Popup {
     public override PopupType Type { get { return PopupType.GameService; } }

@@ -19,6 +19,10 @@ public class InGameUI : UIState
     public override void Enter(Action callback = null)
     {
         base.Enter(callback);
+        if (LANTAVAN.Server.UserAssistant.LocalUser.showAds)
+        {
+            Ads.AdVendor.Banner.Show();
+        }
     }
     
     bool shownQuest;

@@ -6,7 +6,8 @@ public class InitialiseAdvertisements : MonoBehaviour
     void Awake()
     {
         AdVendor.Interstitial.Init();
-        AdVendor.SetupAutoInterstitial(authorityCooldown: 6, maxAppsFlyerInARow: 4);
+        AdVendor.SetupAutoInterstitial(intFreq: 6, vidFreq: 4);
         AdVendor.Video.Init();
+        AdVendor.Banner.Init(false);
     }
 }

@@ -26,8 +26,8 @@ public class Popups : MonoBehaviour {
         }
     }
 
-    public static void Load(PopupType type, bool loadInIsolation) {
-        _Instance._Load(type, loadInIsolation, StateMachine.State);
+    public static void Load(PopupType type, bool setInactive = false) {
+        _Instance._Load(type, setInactive, StateMachine.State);
     }
 
     public static void LoadInbetween(PopupType type, State nextState) {

@@ -3,7 +3,6 @@ using System;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using LANTAVAN.Server;
-using LANTAVAN.Client;
 using BitAnalytics;
 
 public class QuestSlide : MonoBehaviour {

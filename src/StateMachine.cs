@@ -1,4 +1,5 @@
 using BitAnalytics;
+using LANTAVAN.Server;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -98,9 +99,9 @@ public class StateMachine : MonoBehaviour
         }
     }
 
-    public static void LoadState(State state, Action callback = null, Action<Action> transition = null)
+    public static void LoadState(State state, Action callback = null, Action<Action> waitFunction = null)
     {
-        _instance._LoadState(state, callback, transition);
+        _instance._LoadState(state, callback, waitFunction);
     }
 
     public static T LoadState<T>(State state, Action callback = null, Action<Action> transition = null) where T : UIState

@@ -1,5 +1,5 @@
 using System.Collections;
-using NorleBex;
+using BitAnalytics;
 using UnityEngine;
 
 public class TutorialHandler : MonoBehaviour {

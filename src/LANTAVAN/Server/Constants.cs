@@ -19,5 +19,18 @@ namespace LANTAVAN.Server {
         public static readonly ObscuredInt INITIAL_GIFT_TIER = 0;
 
         public static readonly ObscuredInt INITIAL_QUEST_TIER = 0;
+
+        /// <summary>
+        /// Castle has three flags and reads each new Lives value as the index of the flag lost.
+        /// </summary>
+        public static readonly ObscuredInt LIVES = 3;
+
+        public static readonly ObscuredInt COINS_FOR_CART = 10;
+
+        public static readonly ObscuredInt PRIZE_COST = 250;
+
+        public static readonly ObscuredInt BONUS_COINS_WITH_PREVIEW = 250;
+
+        public static readonly ObscuredInt BONUS_COINS_WITH_OFFER = 100;
     }
 }

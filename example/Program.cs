@@ -33,7 +33,14 @@ public static class Program
                 continue;
             }
             Console.WriteLine("> " + line);
-            Execute(line.Split(' ', StringSplitOptions.RemoveEmptyEntries));
+            try
+            {
+                Execute(line.Split(' ', StringSplitOptions.RemoveEmptyEntries));
+            }
+            catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
+            {
+                Console.WriteLine("bad command: " + e.Message);
+            }
         }
     }
 
@@ -78,12 +85,12 @@ public static class Program
     }
 
     /// <summary>
-    /// Calls the public method on a component of the active object of that name, as its UI button
-    /// would (with the number when the method takes one).
+    /// Calls the public method on a component of the active object of that name (or of a copy of
+    /// the prefab of that name), as its UI button would, with the number when one is given.
     /// </summary>
     static void Tap(string objectName, string methodName, string number)
     {
-        GameObject target = EngineHost.FindActive(objectName);
+        GameObject target = EngineHost.FindActive(objectName) ?? EngineHost.FindActive(objectName + "(Clone)");
         if (target == null)
         {
             Console.WriteLine("no active object " + objectName);

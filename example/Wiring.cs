@@ -119,7 +119,7 @@ static class Wiring
     }
 
     /// <summary>A blank asset of that type (no art ships): what Resources.Load gives.</summary>
-    public static object Asset(Type type, string name)
+    static object Asset(Type type, string name)
     {
         MethodInfo load = typeof(Resources).GetMethods().First(m => m.Name == "Load" && m.IsGenericMethod && m.GetParameters().Length == 1);
         return load.MakeGenericMethod(type).Invoke(null, new object[] { name });

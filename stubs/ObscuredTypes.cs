@@ -7,7 +7,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 {
     // One public field so Newtonsoft.Json round-trips it with default settings as {"value":n}.
     [Serializable]
-    public struct ObscuredInt : IEquatable<ObscuredInt>, IComparable<ObscuredInt>
+    public struct ObscuredInt : IEquatable<ObscuredInt>
     {
         public int value;
 
@@ -23,7 +23,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public bool Equals(ObscuredInt other) { return value == other.value; }
         public override bool Equals(object obj) { return obj is ObscuredInt o && o.value == value; }
         public override int GetHashCode() { return value.GetHashCode(); }
-        public int CompareTo(ObscuredInt other) { return value.CompareTo(other.value); }
         public override string ToString() { return value.ToString(); }
     }
 

@@ -1,0 +1,82 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Loader;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// One launch of the program: the example, the game and the engine stand-in are loaded into a load
+/// context of their own, so each launch starts with fresh statics, as a new process would. Launches
+/// that share a data folder share PlayerPrefs and the saved user, as restarts on one device do.
+/// </summary>
+public sealed class Launch
+{
+    sealed class GameContext : AssemblyLoadContext
+    {
+        static readonly string[] _own = { "Example", "Game", "Stubs" };
+
+        protected override Assembly Load(AssemblyName name)
+        {
+            return _own.Contains(name.Name) ? LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, name.Name + ".dll")) : null;
+        }
+    }
+
+    readonly GameContext _context = new GameContext();
+
+    public readonly string DataPath;
+
+    public Launch(string dataPath = null)
+    {
+        DataPath = dataPath ?? Directory.CreateTempSubdirectory("game").FullName;
+        _context.LoadFromAssemblyName(new AssemblyName("Example"));
+        Set("UnityEngine.EngineHost", "DataPath", DataPath);
+    }
+
+    /// <summary>A later launch on the same device.</summary>
+    public Launch Restart()
+    {
+        return new Launch(DataPath);
+    }
+
+    public Type Type(string name)
+    {
+        return _context.Assemblies.Select(a => a.GetType(name)).First(t => t != null);
+    }
+
+    public object Get(string type, string member)
+    {
+        const BindingFlags flags = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+        Type t = Type(type);
+        FieldInfo field = t.GetField(member, flags);
+        return field != null ? field.GetValue(null) : t.GetProperty(member, flags).GetValue(null);
+    }
+
+    public void Set(string type, string member, object value)
+    {
+        const BindingFlags flags = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+        Type t = Type(type);
+        FieldInfo field = t.GetField(member, flags);
+        if (field != null) field.SetValue(null, value);
+        else t.GetProperty(member, flags).SetValue(null, value);
+    }
+
+    /// <summary>Runs the example's commands from the scene and returns what it printed.</summary>
+    public string Run(string commands, string scene = "Splash")
+    {
+        TextWriter console = Console.Out;
+        var output = new StringWriter();
+        Console.SetOut(output);
+        try
+        {
+            Type("Program").GetMethod("Run").Invoke(null, new object[] { scene, new StringReader(commands) });
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return output.ToString();
+    }
+}

@@ -16,11 +16,9 @@ public sealed class Launch
 {
     sealed class GameContext : AssemblyLoadContext
     {
-        static readonly string[] _own = { "Example", "Game", "Stubs" };
-
         protected override Assembly Load(AssemblyName name)
         {
-            return _own.Contains(name.Name) ? LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, name.Name + ".dll")) : null;
+            return name.Name is "Example" or "Game" or "Stubs" ? LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, name.Name + ".dll")) : null;
         }
     }
 
@@ -31,7 +29,10 @@ public sealed class Launch
     public Launch(string dataPath = null)
     {
         DataPath = dataPath ?? Directory.CreateTempSubdirectory("game").FullName;
-        _context.LoadFromAssemblyName(new AssemblyName("Example"));
+        foreach (string name in new[] { "Stubs", "Game", "Example" })
+        {
+            _context.LoadFromAssemblyName(new AssemblyName(name));
+        }
         Set("UnityEngine.EngineHost", "DataPath", DataPath);
     }
 
@@ -61,6 +62,12 @@ public sealed class Launch
         FieldInfo field = t.GetField(member, flags);
         if (field != null) field.SetValue(null, value);
         else t.GetProperty(member, flags).SetValue(null, value);
+    }
+
+    /// <summary>Whether an in-scene object of that name is active (after Run, the scene stays as it ended).</summary>
+    public bool Active(string name)
+    {
+        return Type("UnityEngine.EngineHost").GetMethod("FindActive").Invoke(null, new object[] { name }) != null;
     }
 
     /// <summary>Runs the example's commands from the scene and returns what it printed.</summary>

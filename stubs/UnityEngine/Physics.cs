@@ -15,14 +15,13 @@ namespace UnityEngine
 
     public class SphereCollider : Collider
     {
-        public Vector3 center { get; set; }
         public float radius { get; set; } = 0.5f;
 
+        // Centred on its object; the radius grows with the object's scale.
         internal override float DistanceTo(Vector3 point)
         {
-            Vector3 worldCenter = transform.TransformPoint(center);
-            float worldRadius = (transform.TransformPoint(center + Vector3.right * radius) - worldCenter).magnitude;
-            return Vector3.Distance(worldCenter, point) - worldRadius;
+            float worldRadius = (transform.TransformPoint(Vector3.right * radius) - transform.position).magnitude;
+            return Vector3.Distance(transform.position, point) - worldRadius;
         }
     }
 

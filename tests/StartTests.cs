@@ -1,0 +1,30 @@
+using Xunit;
+
+public class StartTests
+{
+    [Fact]
+    public void StartUpSignsInMakesANewUserAndReachesHome()
+    {
+        string output = new Launch().Run("wait 6\n");
+        Assert.Contains("authenticated", output);
+        Assert.Contains("made a new one", output);
+        Assert.Contains("Entering state: Home", output);
+    }
+
+    [Fact]
+    public void PlayCentresTheMapAndEntersARound()
+    {
+        string output = new Launch().Run("wait 6\ntap MainMenu Play\nwait 2\n");
+        Assert.Contains("Entering state: InGame", output.Substring(output.IndexOf("> tap MainMenu Play")));
+    }
+
+    [Fact]
+    public void BackKeyAtHomeOpensQuitPopupAndItsQuitEndsTheProgram()
+    {
+        var launch = new Launch();
+        launch.Run("wait 6\nkey Escape\nwait 1\n");
+        Assert.True(launch.Active("QuitPopup"));
+        string output = launch.Restart().Run("wait 6\nkey Escape\nwait 1\ntap QuitPopup Quit\nwait 1\n");
+        Assert.EndsWith("Application.Quit", output.TrimEnd());
+    }
+}

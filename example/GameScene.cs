@@ -199,10 +199,6 @@ public static class GameScene
 
         UiState<PauseScreen>(ui);
 
-        var machine = Add<StateMachine>("StateMachine");
-        Set(machine, "_uiSets", ui.GetComponentsInChildren<UIState>(true).ToList());
-        roots.Add(machine.gameObject);
-
         // Popups
         var popups = Add<Popups>("Popups", ui);
         popups._popups = new List<Popup>
@@ -216,6 +212,12 @@ public static class GameScene
         gift.prize = prize;
         gift.slide = GiftSlide("FreeGiftPopupSlide", gift.gameObject);
         popups._popups.AddRange(new Popup[] { reminders, gift });
+
+        // After Popups: its register (built in Start) is ready when the state machine's Start
+        // loads the launch gift popup.
+        var machine = Add<StateMachine>("StateMachine");
+        Set(machine, "_uiSets", ui.GetComponentsInChildren<UIState>(true).ToList());
+        roots.Add(machine.gameObject);
 
         // Coin counter (its coins fly in from carts), cross promotion, house ad, screen cover, the
         // present's camera

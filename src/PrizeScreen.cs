@@ -58,6 +58,7 @@ public class PrizeScreen : UIState
     {
         var unowned = HammerList.Instance.UnownedHammers();
         int hammer = unowned[UnityEngine.Random.Range(0, unowned.Count)];
+        Debug.Log("Won hammer " + hammer);
         UserAssistant.AddHammer(hammer);
         Win(0, hammer, false);
     }
@@ -67,6 +68,7 @@ public class PrizeScreen : UIState
     /// </summary>
     public void HammerReveal(int hammer, ObscuredInt bonusCoins)
     {
+        Debug.Log("Revealing hammer " + hammer + " with " + bonusCoins + " bonus coins");
         Win(bonusCoins, hammer, false);
     }
 

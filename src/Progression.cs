@@ -55,7 +55,7 @@ public static class Progression
 	/// <value><c>true</c> if this instance has determined overlays; otherwise, <c>false</c>.</value>
 	public static bool HasDeterminedOverlays
 	{
-		get { return GamesPlayed < _progression.Count;}
+		get { return GamesPlayed <= _progression.Count;}
 	}
 
 	public static List<OverlayType> GetCurrentOverlays()

@@ -183,7 +183,8 @@ public class StateMachine : MonoBehaviour
         Debug.Log("Entering state: " + state);
         State = state;
 
-        if (OnStateEnter != null)
+        // Back from the pause screen the round goes on: no new start for the spawner and tutorial.
+        if (OnStateEnter != null && !(_currentState is PauseScreen))
         {
             OnStateEnter(state);
         }

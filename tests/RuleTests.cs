@@ -15,6 +15,9 @@ public class RuleTests
         Assert.Equal(new List<OverlayType> { OverlayType.FreeGift, OverlayType.PrizeWon, OverlayType.Quest }, Progression.GetCurrentOverlays());
 
         Progression.GamesPlayed = 14;
+        Assert.Equal(new List<OverlayType> { OverlayType.Quest, OverlayType.FreeGift }, Progression.GetCurrentOverlays());
+
+        Progression.GamesPlayed = 15;
         Assert.False(Progression.HasDeterminedOverlays);
         Assert.Empty(Progression.GetCurrentOverlays());
     }

@@ -1,5 +1,6 @@
 // Stand-in for Unity's UI (Canvas, CanvasGroup and UnityEngine.UI's Text, Image, Button): no
-// drawing; a Text prints "[object name] text" whenever its text changes, which is the screen here.
+// drawing; a Text prints "[object name] text" whenever its text changes, an Image its sprite's name
+// likewise, which is the screen here.
 using System;
 
 namespace UnityEngine
@@ -39,7 +40,18 @@ namespace UnityEngine.UI
 
     public class Image : Graphic
     {
-        public Sprite sprite { get; set; }
+        Sprite _sprite;
+
+        public Sprite sprite
+        {
+            get { return _sprite; }
+            set
+            {
+                if (value == _sprite) return;
+                _sprite = value;
+                Console.WriteLine("[" + name + "] " + (value == null ? "no image" : value.name));
+            }
+        }
     }
 
     public class Selectable : MonoBehaviour

@@ -146,11 +146,11 @@ namespace UnityEngine
         }
 
         // GUI hook for the GUI.Button / GUILayout.Button stand-ins (same assembly): they return
-        // EngineHost.GuiButton(label). True for the Nth button of that label drawn in the OnGUI pass
-        // of the frame after ClickGui(label, n).
+        // EngineHost.GuiButton(label). True for the Nth button of that label (or whose first line is
+        // that label) drawn in the OnGUI pass of the frame after ClickGui(label, n).
         internal static bool GuiButton(string label)
         {
-            if (_guiLabel == null || label != _guiLabel || ++_guiSeen != _guiN) return false;
+            if (_guiLabel == null || label.Split('\n')[0] != _guiLabel || ++_guiSeen != _guiN) return false;
             _guiLabel = null;
             return true;
         }

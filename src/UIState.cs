@@ -39,7 +39,7 @@ public abstract class UIState : MonoBehaviour
 
     protected virtual void Update()
     {
-        if (!Popups.IsAnyActive() && EscapeThrottle.IsEscape())
+        if (!Popups.IsAnyActive() && !CrossPromoUi.IsActive() && EscapeThrottle.IsEscape())
         {
             Escape();
         }

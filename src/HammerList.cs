@@ -56,6 +56,9 @@ public class HammerList : MonoBehaviour
     void Start()
     {
         RefreshHammer();
+
+        // Billing reported owned products at its start-up, before this scene: ask once per launch.
+        if (Map.FirstLoad) { Purchasing.Restore(); }
     }
 
     public void RefreshHammer()

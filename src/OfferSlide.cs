@@ -28,6 +28,7 @@ public class OfferSlide : MonoBehaviour {
             if (succeeded) {
                 Achievements.UnlockAchievement(11);
                 UserAssistant.AddHammer(offeredHammer, null);
+                HammerList.Index = offeredHammer;
                 UserAssistant.DisableAds(null);
                 Ads.AdVendor.UseAutoAds = false;
                 StateMachine.LoadState<PrizeScreen>(State.Prize).HammerReveal(offeredHammer, bonusAmount);

@@ -47,7 +47,7 @@ public static class Progression
 	{
 		get {return (int)UserAssistant.LocalUser.gamesPlayed;}
 		
-		set {UserAssistant.LocalUser.gamesPlayed = value;}
+		set {UserAssistant.LocalUser.gamesPlayed = value; ServerAssistant.Save(null);}
 	}
 	/// <summary>
 	/// Once the player has played enough times, dont check for overlays

@@ -67,9 +67,8 @@ public class AdsTests
         Assert.Equal(6, Count(output, "Entering state: GameOver"));
         Assert.Equal(1, Count(output, Interstitial));
         Assert.Contains(Interstitial, After(output.Split("> tap EndScreen Reset").Last(), "Entering state: GameOver"));
-        string round = After(output, "Entering state: InGame");
-        Assert.Matches("^Entering state: InGame\n(\\[.*\n)*AdMob: banner YOUR_ADMOB_BANNER_ID shown", round);
-        Assert.Contains("AdMob: banner YOUR_ADMOB_BANNER_ID hidden\nEntering state: GameOver", round);
+        string banner = string.Join(" ", Regex.Matches(output, @"Entering state: (\w+)|AdMob: banner \S+ (\w+)").Select(m => m.Groups[1].Value + m.Groups[2].Value));
+        Assert.StartsWith("shown hidden Home InGame shown hidden GameOver InGame shown", banner);
     }
 
     [Fact]

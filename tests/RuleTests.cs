@@ -8,6 +8,7 @@ public class RuleTests
     [Fact]
     public void OverlaysFollowTheProgressionTableByGamesPlayedThenStop()
     {
+        EngineHost.DataPath = System.IO.Directory.CreateTempSubdirectory("rules").FullName;
         UserAssistant.LocalUser = UserAssistant.NewUser();
         Assert.Equal(new List<OverlayType> { OverlayType.FreeGift }, Progression.GetCurrentOverlays());
 

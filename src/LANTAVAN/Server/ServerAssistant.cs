@@ -30,6 +30,8 @@ namespace LANTAVAN.Server {
             if (saved != null) {
                 Debug.Log("ServerAssistant - Login() : Loaded the user saved on this device.");
                 UserAssistant.LocalUser = FileIO.Deserialize<User>(saved);
+                // A player who bought a hammer has no ads: SetupAutoInterstitial turned them on at load.
+                Ads.AdVendor.UseAutoAds &= UserAssistant.LocalUser.showAds;
                 callback();
             } else {
                 Debug.Log("ServerAssistant - Login() : No saved user, made a new one.");

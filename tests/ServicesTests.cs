@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Text.RegularExpressions;
 using CodeStage.AntiCheat.ObscuredTypes;
 using LANTAVAN.Server.Local;
 using Xunit;
@@ -154,6 +153,19 @@ public class ServicesTests
     }
 
     [Fact]
+    public void ANewDeviceTakesTheCloudCopyAtFirstSignIn()
+    {
+        var launch = new Launch();
+        Directory.CreateDirectory(Path.Combine(launch.DataPath, "cloud"));
+        File.WriteAllText(Path.Combine(launch.DataPath, "cloud", "user"), "{\"highScore\":{\"value\":40},\"currency\":{\"value\":300},"
+            + "\"hammersOwned\":[{\"value\":0},{\"value\":5}],\"showAds\":true,\"freeGiftIndex\":{\"value\":0}}");
+        string output = launch.Run("wait 6\n");
+        Assert.Contains("Merging the cloud save.", output);
+        Assert.Contains("[Coins] 300", output);
+        Assert.Contains("\"highScore\":{\"value\":40}", File.ReadAllText(Path.Combine(launch.DataPath, "cloud", "user")));
+    }
+
+    [Fact]
     public void MergeKeepsLargerValuesUnitesHammersTurnsAdsOffAndTakesTheGiftSetOfTheHigherGiftIndex()
     {
         User Make(int score, int coins, int games, bool ads, int gift, DateTime next, params int[] hammers)
@@ -201,5 +213,28 @@ public class ServicesTests
         Assert.Equal(1, (int)(dynamic)User(launch, "freeGiftIndex"));
         TimeSpan wait = ((Dictionary<string, DateTime>)User(launch, "savedTimes"))["NextGift"] - DateTime.UtcNow;
         Assert.InRange(wait.TotalMinutes, 4, 5);
+    }
+
+    [Fact]
+    public void SmallComponentsDoTheirPartWhereTheScenesPlaceThem()
+    {
+        var launch = new Launch();
+        launch.Run("wait 6\n");
+        Assert.True(launch.Active("PlayGamesIcon"));
+        Assert.False(launch.Active("GameCenterIcon"));
+
+        launch = Trained();
+        launch.Run(Play + "wait 3\n");
+        dynamic dust = Component(launch, "LandDust", "UnityEngine.ParticleSystem");
+        Assert.True(dust.isPlaying && dust.enableEmission);
+
+        launch = new Launch();
+        launch.Run("wait 6\ntap MainMenu HammerStore\nwait 3\n");
+        // Unowned hammers are darkened, an effect hammer's particles too; the buy button sits under the
+        // focused hammer, left of the screen's middle.
+        Assert.Equal(0.35f, (float)Component(launch, "Hammer1(Clone)", "HammerDarken").Brightness);
+        Assert.Equal(0.35f, (float)Component(launch, "Embers", "UnityEngine.ParticleSystem").startColor.r, 3);
+        dynamic buy = Component(launch, "BuyButton", "UnityEngine.RectTransform").anchoredPosition;
+        Assert.InRange((float)buy.x, 1, 959);
     }
 }

@@ -36,7 +36,8 @@ namespace LANTAVAN.Server {
             } else {
                 Debug.Log("ServerAssistant - Login() : No saved user, made a new one.");
                 UserAssistant.LocalUser = UserAssistant.NewUser();
-                Save(callback);
+                // A signed-in player on a new device takes the cloud copy before it is saved over.
+                Restore(() => Save(callback));
             }
         }
 

@@ -58,7 +58,10 @@ public class HammerList : MonoBehaviour
         RefreshHammer();
 
         // Billing reported owned products at its start-up, before this scene: ask once per launch.
-        if (Map.FirstLoad) { Purchasing.Restore(); }
+        if (Map.FirstLoad)
+        {
+            Purchasing.Restore();
+        }
     }
 
     public void RefreshHammer()

@@ -46,11 +46,6 @@ public class AdsTests
         return output.ToString();
     }
 
-    static int Count(string output, string text)
-    {
-        return Regex.Matches(output, Regex.Escape(text)).Count;
-    }
-
     static string After(string output, string text)
     {
         return output.Substring(output.IndexOf(text));
@@ -64,8 +59,8 @@ public class AdsTests
         string rounds = "wait 6\ntap MainMenu Play\nwait 14\n" + string.Concat(Enumerable.Repeat("tap EndScreen Reset\nwait 14\n", 5));
         string output = launch.Run(rounds).Replace("\r", "");
 
-        Assert.Equal(6, Count(output, "Entering state: GameOver"));
-        Assert.Equal(1, Count(output, Interstitial));
+        Assert.Equal(6, Launch.Count(output, "Entering state: GameOver"));
+        Assert.Equal(1, Launch.Count(output, Interstitial));
         Assert.Contains(Interstitial, After(output.Split("> tap EndScreen Reset").Last(), "Entering state: GameOver"));
         string banner = string.Join(" ", Regex.Matches(output, @"Entering state: (\w+)|AdMob: banner \S+ (\w+)").Select(m => m.Groups[1].Value + m.Groups[2].Value));
         Assert.StartsWith("shown hidden Home InGame shown hidden GameOver InGame shown", banner);
@@ -145,7 +140,7 @@ public class AdsTests
         });
 
         Assert.Equal(new[] { 5, 11, 17, 23 }, Enumerable.Range(0, 24).Where(i => shown[i]));
-        Assert.Equal(3, Count(output, Interstitial));
+        Assert.Equal(3, Launch.Count(output, Interstitial));
         Assert.EndsWith(VideoInterstitial, output.TrimEnd());
     }
 
@@ -167,7 +162,7 @@ public class AdsTests
         bool[] shown = null;
         string noVideo = Printed(() => shown = Enumerable.Range(0, 18).Select(i => (bool)Call(launch, "Ads.AdVendor", "UpdateAutoIntAndPlay")).ToArray());
         Assert.True(shown[17]);
-        Assert.Equal(3, Count(noVideo, Interstitial));
+        Assert.Equal(3, Launch.Count(noVideo, Interstitial));
     }
 
     [Fact]

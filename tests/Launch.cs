@@ -36,6 +36,14 @@ public sealed class Launch
         Set("UnityEngine.EngineHost", "DataPath", DataPath);
     }
 
+    /// <summary>A launch on a device where the tutorial was done before.</summary>
+    public static Launch Trained()
+    {
+        var launch = new Launch();
+        launch.Set("Settings", "CompletedTutorial", true);
+        return launch;
+    }
+
     /// <summary>A later launch on the same device.</summary>
     public Launch Restart()
     {
@@ -62,6 +70,25 @@ public sealed class Launch
         FieldInfo field = t.GetField(member, flags);
         if (field != null) field.SetValue(null, value);
         else t.GetProperty(member, flags).SetValue(null, value);
+    }
+
+    /// <summary>A member of the logged-in user.</summary>
+    public object User(string member)
+    {
+        return Field(Get("LANTAVAN.Server.UserAssistant", "LocalUser"), member);
+    }
+
+    /// <summary>A private or public instance field or property.</summary>
+    public static object Field(object o, string name)
+    {
+        const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+        FieldInfo field = o.GetType().GetField(name, flags);
+        return field != null ? field.GetValue(o) : o.GetType().GetProperty(name, flags).GetValue(o);
+    }
+
+    public static int Count(string output, string text)
+    {
+        return output.Split(text).Length - 1;
     }
 
     /// <summary>Whether an in-scene object of that name is active (after Run, the scene stays as it ended).</summary>

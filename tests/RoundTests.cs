@@ -16,19 +16,6 @@ public class RoundTests
         return string.Concat(Enumerable.Repeat("press 960 400\nwait 0.4\nrelease\nwait 1.2\n", n));
     }
 
-    /// <summary>A launch on a device where the tutorial was done before.</summary>
-    static Launch Trained()
-    {
-        var launch = new Launch();
-        launch.Set("Settings", "CompletedTutorial", true);
-        return launch;
-    }
-
-    static int Count(string output, string text)
-    {
-        return Regex.Matches(output, Regex.Escape(text)).Count;
-    }
-
     static string After(string output, string command)
     {
         return output.Substring(output.IndexOf("> " + command));
@@ -37,7 +24,7 @@ public class RoundTests
     [Fact]
     public void ABallKnockedPastTheFarEndScoresWithTopAndNewRecord()
     {
-        var launch = Trained();
+        var launch = Launch.Trained();
         string output = launch.Run(Play + Swings(3));
         Assert.Contains("[Score] 1\n[Top] TOP 1", output.Replace("\r", ""));
         Assert.True(launch.Active("NewRecord"));
@@ -46,7 +33,7 @@ public class RoundTests
     [Fact]
     public void ABallAtTheCastleCostsALifeItsFlagAndDamagesTheCastle()
     {
-        var launch = Trained();
+        var launch = Launch.Trained();
         string output = launch.Run(Play + "wait 5.5\n");
         Assert.Contains("state: 2", output);
         Assert.Equal(2, launch.Get("ScoreKeeper", "Lives"));
@@ -58,7 +45,7 @@ public class RoundTests
     [Fact]
     public void TwoHitsDestroyACartAndItsCoinsFlyToTheCounter()
     {
-        var launch = Trained();
+        var launch = Launch.Trained();
         string output = launch.Run(Play + Swings(22));
         Assert.Contains("Vel: ", output);
         Assert.True(output.IndexOf("[Coins] 10") > output.IndexOf("Vel: "));
@@ -69,11 +56,11 @@ public class RoundTests
     [Fact]
     public void AFullPowerSwingSmashesACartAndAnUnhitCartCostsALife()
     {
-        string smash = Trained().Run(Play + Swings(17) + "wait 0.3\npress 960 400\nwait 2\nrelease\nwait 3\n");
+        string smash = Launch.Trained().Run(Play + Swings(17) + "wait 0.3\npress 960 400\nwait 2\nrelease\nwait 3\n");
         Assert.Contains("ClassAct", smash);
         Assert.Contains("[Coins] 10", smash);
 
-        var launch = Trained();
+        var launch = Launch.Trained();
         string missed = launch.Run(Play + Swings(17) + "wait 3\n");
         Assert.Contains("GoodbyeMyLove", missed);
         Assert.False(launch.Active("cart(Clone)"));
@@ -83,7 +70,7 @@ public class RoundTests
     [Fact]
     public void TheLastLifeEndsOnTheHighscoreScreenThenATapGoesToGameOver()
     {
-        var launch = Trained();
+        var launch = Launch.Trained();
         string output = launch.Run(Play + Swings(3) + "wait 20\npress 960 400\nrelease\nwait 1\n");
         int score = (int)launch.Get("ScoreKeeper", "Score");
         Assert.True(score > 0);
@@ -124,14 +111,14 @@ public class RoundTests
         // Each time: let go during the hold (play freezes), press again, hold, let go.
         string cycle = "wait 1.9\npress 960 400\nwait 0.3\nrelease\nwait 0.5\npress 960 400\nwait 1.3\nrelease\nwait 1.2\n";
         string output = new Launch().Run("wait 6\ntap MainMenu Play\nwait 0.6\n" + string.Concat(Enumerable.Repeat(cycle, 5)));
-        Assert.Equal(4, Count(output, "Completed Tutorial"));
+        Assert.Equal(4, Launch.Count(output, "Completed Tutorial"));
         Assert.Contains("Tutorial Plays = 4", output);
     }
 
     [Fact]
     public void PauseStopsPlayAndResumeGoesOn()
     {
-        var launch = Trained();
+        var launch = Launch.Trained();
         string output = launch.Run(Play + "key Escape\nwait 20\ntap PauseScreen Resume\nwait 8\npause\nwait 1\n");
         string paused = After(output, "key Escape");
         paused = paused.Substring(0, paused.IndexOf("> tap PauseScreen Resume"));
@@ -155,11 +142,11 @@ public class RoundTests
     [Fact]
     public void GameOverScreenOpensSettingsStoreLeaderboardsAndAchievementsAndComesBack()
     {
-        var launch = Trained();
+        var launch = Launch.Trained();
         string output = launch.Run(Play + "wait 20\ntap EndScreen Settings\nwait 1\ntap Options Back\nwait 1\n"
             + "tap EndScreen ViewLeaderboards\ntap EndScreen ViewAchievements\ntap EndScreen Store\nwait 1\n");
         Assert.Contains("Entering state: Options", output);
-        Assert.Equal(2, Count(output, "Entering state: GameOver"));
+        Assert.Equal(2, Launch.Count(output, "Entering state: GameOver"));
         Assert.Contains("Leaderboards:", output);
         Assert.Contains("Achievements:", output);
         Assert.Contains("Entering state: Store", output);
@@ -170,7 +157,7 @@ public class RoundTests
     [Fact]
     public void RestartAndTheBackKeyReloadStraightIntoARoundOnTheNextMap()
     {
-        var launch = Trained();
+        var launch = Launch.Trained();
         string output = After(launch.Run(Play + "wait 20\ntap EndScreen Reset\nwait 4\n"), "tap EndScreen Reset");
         int last = (int)launch.Get("Map", "LastMapIndex"), current = (int)launch.Get("Map", "CurrentMap");
         Assert.Equal((last + 1) % 2, current);

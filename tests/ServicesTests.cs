@@ -17,13 +17,6 @@ public class ServicesTests
     const string Tutorial = "wait 6\ntap MainMenu Play\nwait 2.5\npress 960 400\nwait 1.6\nrelease\nwait 3\n";
     const string Swings = "press 960 400\nwait 0.4\nrelease\nwait 1.2\npress 960 400\nwait 0.4\nrelease\nwait 1.2\npress 960 400\nwait 0.4\nrelease\nwait 1.2\n";
 
-    static Launch Trained()
-    {
-        var launch = new Launch();
-        launch.Set("Settings", "CompletedTutorial", true);
-        return launch;
-    }
-
     static dynamic Find(Launch launch, string name)
     {
         return launch.Type("UnityEngine.EngineHost").GetMethod("FindActive").Invoke(null, new object[] { name });
@@ -34,16 +27,6 @@ public class ServicesTests
         return Find(launch, obj).GetComponent(launch.Type(type));
     }
 
-    static object Field(object o, string name)
-    {
-        return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(o);
-    }
-
-    static object User(Launch launch, string member)
-    {
-        return Field(launch.Get("LANTAVAN.Server.UserAssistant", "LocalUser"), member);
-    }
-
     static string Social(Launch launch)
     {
         string path = Path.Combine(launch.DataPath, "social.txt");
@@ -52,7 +35,7 @@ public class ServicesTests
 
     static IEnumerable<dynamic> SoundSources(Launch launch)
     {
-        return ((System.Collections.IEnumerable)Field(launch.Get("AudioManager", "_instance"), "_sources")).Cast<dynamic>();
+        return ((System.Collections.IEnumerable)Launch.Field(launch.Get("AudioManager", "_instance"), "_sources")).Cast<dynamic>();
     }
 
     [Fact]
@@ -100,7 +83,7 @@ public class ServicesTests
     [Fact]
     public void AStabilityAchievementNeedsAScoreOver25WithoutACameraShake()
     {
-        var launch = Trained();
+        var launch = Launch.Trained();
         launch.Run(Play);
         launch.Set("ScoreKeeper", "Score", 25);
         Assert.False(Stable(launch));
@@ -108,7 +91,7 @@ public class ServicesTests
         Assert.True(Stable(launch));
 
         // A ball at the castle shakes the camera.
-        launch = Trained();
+        launch = Launch.Trained();
         launch.Run(Play + "wait 5.5\n");
         launch.Set("ScoreKeeper", "Score", 26);
         Assert.False(Stable(launch));
@@ -197,7 +180,7 @@ public class ServicesTests
     [Fact]
     public void TheUserTimersAndCountersSurviveRestarts()
     {
-        var launch = Trained();
+        var launch = Launch.Trained();
         launch.Run(Play + "wait 20\n");
         // A lost round with no new highscore: only the games played changed in the user.
         launch = launch.Restart();
@@ -210,8 +193,8 @@ public class ServicesTests
         Assert.Equal(2, launch.Get("Progression", "GamesPlayed"));
         Assert.Equal(2, launch.Type("AnalyticCache.SavedInts").GetMethod("Get").Invoke(null, new object[] { "GamesPlayed" }));
         Assert.Contains("[Coins] 25", output);
-        Assert.Equal(1, (int)(dynamic)User(launch, "freeGiftIndex"));
-        TimeSpan wait = ((Dictionary<string, DateTime>)User(launch, "savedTimes"))["NextGift"] - DateTime.UtcNow;
+        Assert.Equal(1, (int)(dynamic)launch.User("freeGiftIndex"));
+        TimeSpan wait = ((Dictionary<string, DateTime>)launch.User("savedTimes"))["NextGift"] - DateTime.UtcNow;
         Assert.InRange(wait.TotalMinutes, 4, 5);
     }
 
@@ -223,7 +206,7 @@ public class ServicesTests
         Assert.True(launch.Active("PlayGamesIcon"));
         Assert.False(launch.Active("GameCenterIcon"));
 
-        launch = Trained();
+        launch = Launch.Trained();
         launch.Run(Play + "wait 3\n");
         dynamic dust = Component(launch, "LandDust", "UnityEngine.ParticleSystem");
         Assert.True(dust.isPlaying && dust.enableEmission);

@@ -12,6 +12,14 @@ public class StartTests
     }
 
     [Fact]
+    public void AGameSceneLoadedWithoutAUserGoesBackToTheLoader()
+    {
+        string output = new Launch().Run("wait 6\n", "Game");
+        Assert.Contains("Initialize the server & login the user.", output);
+        Assert.Contains("Entering state: Home", output);
+    }
+
+    [Fact]
     public void PlayCentresTheMapAndEntersARound()
     {
         string output = new Launch().Run("wait 6\ntap MainMenu Play\nwait 2\n");

@@ -16,22 +16,9 @@ public class StoreTests
     // A round left alone until it is lost and the game over screen shows.
     const string Lose = "wait 14\n";
 
-    /// <summary>A private or public instance field or property.</summary>
-    static object F(object o, string name)
-    {
-        const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-        FieldInfo field = o.GetType().GetField(name, flags);
-        return field != null ? field.GetValue(o) : o.GetType().GetProperty(name, flags).GetValue(o);
-    }
-
-    static object User(Launch launch, string member)
-    {
-        return F(launch.Get("LANTAVAN.Server.UserAssistant", "LocalUser"), member);
-    }
-
     static bool Owns(Launch launch, int hammer)
     {
-        return ((IEnumerable)User(launch, "hammersOwned")).Cast<object>().Any(h => h.ToString() == hammer.ToString());
+        return ((IEnumerable)launch.User("hammersOwned")).Cast<object>().Any(h => h.ToString() == hammer.ToString());
     }
 
     /// <summary>A launch after one that signed in: the player is now signed out.</summary>
@@ -58,7 +45,7 @@ public class StoreTests
         Assert.Contains("[HammerPrice] -\n[HammerNumber] 1/12\n> tap HammerStore Exit", output);
         Assert.Contains("Entering state: Home", output.Substring(output.IndexOf("> tap HammerStore Exit")));
         // The map is scrolled aside again.
-        Assert.Equal(-1f, F(launch.Get("Map", "mapScroller"), "_offset"));
+        Assert.Equal(-1f, Launch.Field(launch.Get("Map", "mapScroller"), "_offset"));
 
         launch = Later();
         output = launch.Run("wait 6\ntap MainMenu Play\nwait 1\n" + Lose + "tap EndScreen Store\nwait 3\npress 960 500\nwait 0.5\nrelease\ntap HammerStore Exit\nwait 1\n");
@@ -76,7 +63,7 @@ public class StoreTests
         Assert.Contains("Unibill: purchase of hammer_1 failed (unpaid)", output);
         Assert.True(launch.Active("PurchaseFailed"));
         Assert.False(Owns(launch, 1));
-        Assert.Equal(true, F(F(launch.Get("HammerSelect", "Instance"), "store"), "buyShowing"));
+        Assert.Equal(true, Launch.Field(Launch.Field(launch.Get("HammerSelect", "Instance"), "store"), "buyShowing"));
     }
 
     [Fact]
@@ -87,13 +74,13 @@ public class StoreTests
         launch.Set("Unibill.Unibiller", "PaidForTests", true);
         string output = launch.Run(Store + Next + "tap HammerSelect Buy\nwait 1.5\ntap HammerStore Exit\nwait 1\n");
         Assert.True(Owns(launch, 1));
-        var popups = (IList)F(launch.Get("Popups", "_Instance"), "_popups");
-        Assert.Contains("Enter", ((IList)F(F(popups.Cast<object>().First(p => p.GetType().Name == "PurchaseSucess"), "anim"), "Triggers")).Cast<string>());
+        var popups = (IList)Launch.Field(launch.Get("Popups", "_Instance"), "_popups");
+        Assert.Contains("Enter", ((IList)Launch.Field(Launch.Field(popups.Cast<object>().First(p => p.GetType().Name == "PurchaseSucess"), "anim"), "Triggers")).Cast<string>());
         Assert.Contains("VarietyPack", output);
         Assert.Contains("correctFormat: True\nAnalytics: transaction 1 USD Hammer hammer_1 from Store", output.Replace("\r", ""));
         object select = launch.Get("HammerSelect", "Instance");
-        Assert.Equal(false, F(F(F(F(select, "store"), "removeAdTxt"), "gameObject"), "activeSelf"));
-        Assert.Equal(1f, F(((IList)F(select, "hammerVis"))[1], "Brightness"));
+        Assert.Equal(false, Launch.Field(Launch.Field(Launch.Field(Launch.Field(select, "store"), "removeAdTxt"), "gameObject"), "activeSelf"));
+        Assert.Equal(1f, Launch.Field(((IList)Launch.Field(select, "hammerVis"))[1], "Brightness"));
         Assert.Equal(false, launch.Get("Ads.AdVendor", "UseAutoAds"));
         // Signed out: leaving asks to sign in.
         Assert.True(launch.Active("GameServicePopup"));
@@ -141,7 +128,7 @@ public class StoreTests
         Assert.Contains("[PrizeCoins] +250", output);
         Assert.True(Owns(launch, loaned));
         Assert.Equal(250, launch.Get("ScoreKeeper", "Coins"));
-        Assert.Equal(false, User(launch, "showAds"));
+        Assert.Equal(false, launch.User("showAds"));
         Assert.Equal(false, launch.Get("Ads.AdVendor", "UseAutoAds"));
         // Back at the game over screen the bought hammer is no longer offered.
         Assert.DoesNotContain("OfferOverlay", output.Substring(output.IndexOf("> tap PrizeScreen Continue")));
@@ -152,7 +139,7 @@ public class StoreTests
     {
         var launch = Later();
         launch.Run(Store + commands);
-        return (float)F(launch.Get("HammerSelect", "Instance"), "focused");
+        return (float)Launch.Field(launch.Get("HammerSelect", "Instance"), "focused");
     }
 
     [Fact]
@@ -173,7 +160,7 @@ public class StoreTests
         string output = launch.Run(Store + Next + "press 960 500\nwait 0.5\nrelease\ntap HammerStore Exit\nwait 2\n");
         Assert.False(launch.Active("ball_medium(Clone)"));
         Assert.Contains("Entering state: Home", output);
-        Assert.Equal("hammer_0", F(launch.Get("HammerLogic", "hammer"), "productId"));
+        Assert.Equal("hammer_0", Launch.Field(launch.Get("HammerLogic", "hammer"), "productId"));
         Assert.Equal(0, launch.Get("HammerList", "Index"));
     }
 }

@@ -104,6 +104,7 @@ public class InGameUI : UIState
 
     public void Pause()
     {
+        TimeKeeper.Paused = true;
         StateMachine.LoadState(State.Pause);
         AudioManager.PlaySound(SoundFX.Pause);
     }

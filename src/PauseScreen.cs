@@ -1,29 +1,16 @@
-using System;
 using UnityEngine;
 
 /// <summary>
-/// Shown by InGameUI.Pause. Play stands still while it shows.
+/// Shown by InGameUI.Pause, which stops play. Play goes on once Resume is back in InGame.
 /// </summary>
 public class PauseScreen : UIState
 {
     public override State State { get { return State.Pause; } }
 
-    public override void Enter(Action callback = null)
-    {
-        TimeKeeper.Paused = true;
-        base.Enter(callback);
-    }
-
-    public override void Exit(Action callback = null)
-    {
-        TimeKeeper.Paused = false;
-        base.Exit(callback);
-    }
-
     public void Resume()
     {
         AudioManager.PlaySound(SoundFX.UnPause);
-        StateMachine.LoadState(State.InGame);
+        StateMachine.LoadState(State.InGame, () => TimeKeeper.Paused = false);
     }
 
     protected override void Escape()

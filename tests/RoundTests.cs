@@ -129,6 +129,17 @@ public class RoundTests
     }
 
     [Fact]
+    public void ABallNearAnEndWhileThePauseScreenComesOrGoesIsNotLost()
+    {
+        string swings = "press 960 400\nwait 0.683333\nrelease\nwait 1.233333\npress 960 400\nwait 0.766667\nrelease\nwait 1.766667\n"
+            + "press 960 400\nwait 0.666667\nrelease\nwait 1\npress 960 400\nwait 0.766667\nrelease\nwait 2.533333\n"
+            + "press 960 400\nwait 0.7\nrelease\nwait 0.433333\n";
+        string output = Launch.Trained().Run("wait 6\ntap MainMenu Play\nwait 3.616667\n" + swings
+            + "tap InGameUI Pause\nwait 1\ntap PauseScreen Resume\nwait 1\n");
+        Assert.Contains("[Score] 5", output);
+    }
+
+    [Fact]
     public void PausingDuringTheTutorialNeitherEndsNorRepeatsIt()
     {
         var launch = new Launch();

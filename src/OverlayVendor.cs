@@ -4,7 +4,7 @@ using LANTAVAN.Server;
 using UnityEngine;
 
 /// <summary>
-/// Child of the game over screen: when it opens, shows the slides of the progression table for the
+/// Child of the game over screen: when it first opens after a game over, shows the slides of the progression table for the
 /// games played, and once past the table its own pick among the slides that apply.
 /// </summary>
 public class OverlayVendor : MonoBehaviour
@@ -16,8 +16,32 @@ public class OverlayVendor : MonoBehaviour
     /// </summary>
     public GameObject[] slides;
 
+    bool _picked;
+
+    void Awake()
+    {
+        StateMachine.OnGameOver += NewGameOver;
+    }
+
+    void OnDestroy()
+    {
+        StateMachine.OnGameOver -= NewGameOver;
+    }
+
+    void NewGameOver()
+    {
+        _picked = false;
+    }
+
     void OnEnable()
     {
+        // Once per game over: back from Settings, the Store or the prize screen, no slide shows or counts again.
+        if (_picked)
+        {
+            return;
+        }
+        _picked = true;
+
         for (int i = 0; i < slides.Length; i++)
         {
             slides[i].SetActive(false);

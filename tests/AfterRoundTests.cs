@@ -55,7 +55,8 @@ public class AfterRoundTests
         var launch = new Launch();
         string output = launch.Run(FirstGame + "tap FreeGiftSlide Collect\n" + OpenAndLeave + NextGame + NextGame + "tap EarnCoinsSlide Watch\n" + OpenAndLeave);
 
-        Assert.Equal(new[] { "FreeGift", "FreeGift", "FreeGift PrizeWon Quest", "EarnCoins FreeGift", "FreeGift" }, Overlays(output));
+        // Back from the prize screen no slide shows again.
+        Assert.Equal(new[] { "FreeGift", "", "FreeGift PrizeWon Quest", "EarnCoins FreeGift", "" }, Overlays(output));
         Assert.Contains("Won 25 coins: Gift", output);
         Assert.Contains("[PrizeCoins] +25", output);
         Assert.Matches("\\[GiftTimeLeft\\] 00:04:5\\d", output);
@@ -137,7 +138,9 @@ public class AfterRoundTests
         Assert.Contains("[QuestObjective] 9/10", output);
         Assert.Contains("[QuestLine1] 10/10  -  HIT  BALL  WITH  FULLY", output);
         Assert.Contains("Won 50 coins: Quest", output);
-        Assert.Matches("\\[QuestTimeLeft\\] 00:29:5\\d", output);
+        // The quest slide of a later game over shows the cooldown.
+        string later = Edit(launch, u => u["gamesPlayed"]["value"] = 9).Run("wait 6\ntap MainMenu Play\nwait 16\n");
+        Assert.Matches("\\[QuestTimeLeft\\] 00:29:5\\d", later);
         Assert.Equal(1, User(launch).questIndices["ChargeQuest"]);
     }
 

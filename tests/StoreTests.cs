@@ -15,6 +15,8 @@ public class StoreTests
     const string Next = "press 1500 500\nwait 0.05\npress 1300 500\nwait 0.05\npress 1150 500\nrelease\nwait 2\n";
     // A round left alone until it is lost and the game over screen shows.
     const string Lose = "wait 14\n";
+    // To Settings and the Store from the game over screen and back: the slides are not picked or counted again.
+    const string Away = "tap EndScreen Settings\nwait 1\ntap Options Back\nwait 1\ntap EndScreen Store\nwait 1\ntap HammerStore Exit\nwait 1\n";
 
     static bool Owns(Launch launch, int hammer)
     {
@@ -108,7 +110,7 @@ public class StoreTests
     {
         var launch = Later(gamesPlayed: 7);
         string output = launch.Run("wait 6\ntap MainMenu Play\nwait 1\n" + Lose + "tap HammerPreviewSlide Preview 1\nwait 1\n" + Lose
-            + string.Concat(Enumerable.Repeat("tap EndScreen Reset\nwait 1\n" + Lose, 3))).Replace("\r", "");
+            + string.Concat(Enumerable.Repeat(Away + "tap EndScreen Reset\nwait 1\n" + Lose, 3))).Replace("\r", "");
         Assert.Contains("Showing overlay: HammerPreviewOverlay", output);
         int loaned = (int)launch.Get("HammerList", "PreviewHammer");
         Assert.Equal(new[] { 0, loaned, loaned, loaned, 0 }, Regex.Matches(output, @"Hammers:Game \d+ = (\d+)").Select(m => int.Parse(m.Groups[1].Value)));

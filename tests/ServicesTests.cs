@@ -141,10 +141,12 @@ public class ServicesTests
         var launch = new Launch();
         Directory.CreateDirectory(Path.Combine(launch.DataPath, "cloud"));
         File.WriteAllText(Path.Combine(launch.DataPath, "cloud", "user"), "{\"highScore\":{\"value\":40},\"currency\":{\"value\":300},"
-            + "\"hammersOwned\":[{\"value\":0},{\"value\":5}],\"showAds\":true,\"freeGiftIndex\":{\"value\":0}}");
+            + "\"hammersOwned\":[{\"value\":0},{\"value\":5}],\"showAds\":false,\"freeGiftIndex\":{\"value\":0}}");
         string output = launch.Run("wait 6\n");
         Assert.Contains("Merging the cloud save.", output);
         Assert.Contains("[Coins] 300", output);
+        // A hammer bought on the other device: no auto ads here either.
+        Assert.Equal(false, launch.Get("Ads.AdVendor", "UseAutoAds"));
         Assert.Contains("\"highScore\":{\"value\":40}", File.ReadAllText(Path.Combine(launch.DataPath, "cloud", "user")));
     }
 

@@ -61,7 +61,7 @@ namespace LANTAVAN.Server {
         }
 
         /// <summary>
-        /// Merges the cloud copy into the local user.
+        /// Merges the cloud copy into the local user; a merged player without ads gets no auto ads.
         /// </summary>
         public static void Restore(Action callback) {
             OpenCloudSave(game => {
@@ -69,6 +69,7 @@ namespace LANTAVAN.Server {
                     if (status == SavedGameRequestStatus.Success && data.Length > 0) {
                         Debug.Log("ServerAssistant - Restore() : Merging the cloud save.");
                         UserAssistant.LocalUser.Merge(FileIO.Deserialize<User>(Encoding.UTF8.GetString(data)));
+                        Ads.AdVendor.UseAutoAds &= UserAssistant.LocalUser.showAds;
                     }
                     Call(callback);
                 });

@@ -129,7 +129,7 @@ public class CrossPromoUi : MonoBehaviour
 
     public static bool IsActive()
     {
-        return PromoUi.gameObject.activeSelf;
+        return PromoUi != null && PromoUi.gameObject.activeSelf;
     }
 
     void Update()

@@ -35,8 +35,10 @@ public class FreeGiftPopup : Popup {
     }
 
     protected override void Escape() {
-        // Backing out still collects the gift before closing.
-        Collect();
+        // Backing out still collects the gift before closing, while it is available.
+        if (TimeKeeper.PastSavedDate("NextGift")) {
+            Collect();
+        }
         base.Escape();
     }
 }

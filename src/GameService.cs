@@ -22,7 +22,7 @@ public class GameService
         PlayGamesPlatform.DebugLogEnabled = true;
         PlayGamesPlatform.Activate();
 
-        if (!PlayerPrefs.HasKey("GameServiceAuthenticated"))
+        if (!PlayerPrefs.HasKey("GameServiceAuthenticated") || PlayerPrefs.GetInt("GameServiceAuthenticated") == 1)
         {
             Social.localUser.Authenticate((bool success) =>
             {
@@ -42,7 +42,7 @@ public class GameService
         }
         else
         {
-            Debug.Log("GameService - Init() : Skip authentication check, user is either authenticated or previously canceled.");
+            Debug.Log("GameService - Init() : Skip authentication check, user previously canceled.");
             onIntialized();
         }
     }
@@ -111,12 +111,16 @@ public class GameService
     public static void ReportAchievement(string id, double progress = 100, Action<bool> callback = null)
     {
         if (!Social.localUser.authenticated)
+        {
+            if (callback != null) callback(false);
             return;
+        }
 
         Social.ReportProgress(id, progress, (bool success) =>
         {
             if (success)
                 Debug.Log("Reported progress on achievement " + id);
+            if (callback != null) callback(success);
         });
     }
 

@@ -348,6 +348,7 @@ public class HammerSelect : MonoBehaviour
             }
         }
 
+        DestroyHammers();
         _lockSwipe = false;
 
         if (callback != null)

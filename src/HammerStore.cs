@@ -60,6 +60,7 @@ public class HammerStore : UIState
         }
 
         HammerSelect.Instance.ExitStore(onExit);
+        onExit = null;
 
         CoinIndicator.Display(true);
 

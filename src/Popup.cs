@@ -2,17 +2,20 @@ using UnityEngine;
 
 public abstract class Popup : MonoBehaviour {
     public Animator anim;
+    int _entries;
 
     public void Enter() {
+        _entries++;
         gameObject.SetActive(true);
         anim.SetTrigger("Enter");
     }
 
     public void Exit() {
         anim.SetTrigger("Exit");
-        // Deactivates 0.4 s later so the Exit animation can play first.
+        // Deactivates 0.4 s later so the Exit animation can play first, unless entered again meanwhile.
+        int entries = _entries;
         Coroutiner.WaitTimeThenAction(() => {
-            gameObject.SetActive(false);
+            if (entries == _entries) gameObject.SetActive(false);
         }, .4f);
     }
 

@@ -9,6 +9,11 @@ public class QuestSlide : MonoBehaviour {
     public GameObject nextQuest, singleLine, multiLine, buttonOn, buttonOff;
     public Text singleText, multiText1, multiText2, timeRemaining;
     Color yellowText = new Color(1f, 0.85f, 0.24f, 1f);
+    Color normalText;
+
+    void Awake() {
+        normalText = singleText.color;
+    }
 
     void OnEnable() {
         if (!QuestAssistant.QuestAvailable) {
@@ -41,14 +46,12 @@ public class QuestSlide : MonoBehaviour {
         multiLine.SetActive(!single);
         if (single) {
             singleText.text = message[0];
-            if (isYellow) singleText.color = yellowText;
+            singleText.color = isYellow ? yellowText : normalText;
         } else {
             multiText1.text = message[0];
             multiText2.text = message[1];
-            if (isYellow) {
-                multiText1.color = yellowText;
-                multiText2.color = yellowText;
-            }
+            multiText1.color = isYellow ? yellowText : normalText;
+            multiText2.color = isYellow ? yellowText : normalText;
         }
     }
 

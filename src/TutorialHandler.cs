@@ -46,6 +46,8 @@ public class TutorialHandler : MonoBehaviour {
         // Completion is recorded even if no run was perfect.
         spawner.PauseForTutorial = false;
         Settings.CompletedTutorial = true;
+        // Ends the tutorial's slow-down; a pause screen showing now sets the scale on Resume.
+        if (!TimeKeeper.Paused) TimeKeeper.Scale = 1f;
     }
 
     IEnumerator DropTutorialBall() {

@@ -76,6 +76,7 @@ namespace GoogleMobileAds.Api
         readonly string _adUnitId;
         bool _loaded;
 
+        public event EventHandler<EventArgs> AdLoaded;
         public event EventHandler<EventArgs> AdOpened;
         public event EventHandler<EventArgs> AdClosed;
 #pragma warning disable CS0067 // never raised: ads always load here
@@ -86,7 +87,14 @@ namespace GoogleMobileAds.Api
 
         public bool IsLoaded() { return _loaded; }
 
-        public void LoadAd(AdRequest request) { _loaded = true; }
+        public void LoadAd(AdRequest request)
+        {
+            _loaded = true;
+            if (AdLoaded != null) AdLoaded(this, EventArgs.Empty);
+        }
+
+        // A destroyed ad is no longer loaded and shows nothing.
+        public void Destroy() { _loaded = false; }
 
         public void Show()
         {

@@ -64,6 +64,7 @@ public class AdsTests
         Assert.Contains(Interstitial, After(output.Split("> tap EndScreen Reset").Last(), "Entering state: GameOver"));
         string banner = string.Join(" ", Regex.Matches(output, @"Entering state: (\w+)|AdMob: banner \S+ (\w+)").Select(m => m.Groups[1].Value + m.Groups[2].Value));
         Assert.StartsWith("shown hidden Home InGame shown hidden GameOver InGame shown", banner);
+        Assert.Contains("AdMob: banner YOUR_ADMOB_BANNER_ID shown at Bottom", output);
     }
 
     [Fact]
@@ -159,10 +160,17 @@ public class AdsTests
         Assert.Contains("Tried to show an ad but none were available", nothingReady);
 
         Init(launch, "Interstitial");
+        // A listener added after Init hears each close.
+        int closed = 0;
+        Action onClosed = () => closed++;
+        object interstitial = launch.Get("Ads.AdVendor", "Interstitial");
+        var closedEvent = interstitial.GetType().GetEvent("OnAdClosed");
+        closedEvent.AddEventHandler(interstitial, Delegate.CreateDelegate(closedEvent.EventHandlerType, onClosed.Target, onClosed.Method));
         bool[] shown = null;
         string noVideo = Printed(() => shown = Enumerable.Range(0, 18).Select(i => (bool)Call(launch, "Ads.AdVendor", "UpdateAutoIntAndPlay")).ToArray());
         Assert.True(shown[17]);
         Assert.Equal(3, Launch.Count(noVideo, Interstitial));
+        Assert.Equal(3, closed);
     }
 
     [Fact]

@@ -89,7 +89,8 @@ public class AfterRoundTests
         var first = new Launch();
         first.Run("wait 6\n");
         var launch = GiftReady(first, 1);
-        string output = launch.Run("wait 6\ntap FreeGiftPopup Collect\n" + OpenAndLeave + "tap RemindersPopup Yes\nwait 1\n");
+        // The back key while the popup closes collects nothing more.
+        string output = launch.Run("wait 6\ntap FreeGiftPopup Collect\nkey Escape\n" + OpenAndLeave + "tap RemindersPopup Yes\nwait 1\n");
 
         Assert.Contains("Set new for00:15:00", output);
         Assert.Contains("[PrizeCoins] +25", output);

@@ -50,6 +50,13 @@ public sealed class Launch
         return new Launch(DataPath);
     }
 
+    /// <summary>A later launch on the same device by a player who declined the sign-in: signed out.</summary>
+    public Launch Declined()
+    {
+        File.AppendAllLines(Path.Combine(DataPath, "PlayerPrefs.txt"), new[] { "i\tGameServiceAuthenticated\t0" });
+        return Restart();
+    }
+
     public Type Type(string name)
     {
         return _context.Assemblies.Select(a => a.GetType(name)).First(t => t != null);

@@ -99,6 +99,8 @@ public class RoundTests
         string output = launch.Run(Tutorial);
         Assert.Contains("[Score] 1", output);
         Assert.Contains("Tutorial Plays = 1", output);
+        // Pressed, held and let go in time: play goes on at full speed.
+        Assert.Equal(1f, launch.Get("TimeKeeper", "Scale"));
 
         string next = launch.Restart().Run(Play + "wait 3\n");
         Assert.DoesNotContain("Tutorial", next);

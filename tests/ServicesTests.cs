@@ -67,8 +67,8 @@ public class ServicesTests
         launch.Run(Tutorial);
         Assert.Contains("ACHIEVEMENT_ID_HAVING_A_BALL\t100", Social(launch));
 
-        // The next launch skips sign-in: Show signs in first, which loads the unlocked ones.
-        string output = launch.Restart().Run("wait 6\ntap MainMenu ViewAchievemnts\nwait 1\ntap MainMenu Play\nwait 1\n" + Swings).Replace("\r", "");
+        // Sign-in declined, the next launch skips it: Show signs in first, which loads the unlocked ones.
+        string output = launch.Declined().Run("wait 6\ntap MainMenu ViewAchievemnts\nwait 1\ntap MainMenu Play\nwait 1\n" + Swings).Replace("\r", "");
         Assert.Contains("Social: signed in", output);
         Assert.Contains("Achievements:\n  ACHIEVEMENT_ID_HAVING_A_BALL 100%", output);
         Assert.Contains("[Score] 1", output);
@@ -103,7 +103,7 @@ public class ServicesTests
         var launch = new Launch();
         launch.Run("wait 6\n");
         // Signed out now: the new highscore stays unreported until Show signs in.
-        string output = launch.Restart().Run(Tutorial + "wait 12\npress 960 400\nrelease\nwait 2\ntap EndScreen ViewLeaderboards\nwait 1\n").Replace("\r", "");
+        string output = launch.Declined().Run(Tutorial + "wait 12\npress 960 400\nrelease\nwait 2\ntap EndScreen ViewLeaderboards\nwait 1\n").Replace("\r", "");
         int show = output.IndexOf("> tap EndScreen ViewLeaderboards");
         Assert.Contains("[NewHighscore] 1", output);
         Assert.DoesNotContain("Updated highscore", output.Substring(0, show));
@@ -121,7 +121,7 @@ public class ServicesTests
         File.WriteAllText(Path.Combine(launch.DataPath, "cloud", "user"), "{\"highScore\":{\"value\":40},\"currency\":{\"value\":300},"
             + "\"hammersOwned\":[{\"value\":0},{\"value\":5}],\"showAds\":true,\"equippedHammer\":{\"value\":5},\"freeGiftIndex\":{\"value\":2},"
             + "\"questIndex\":{\"value\":1},\"gamesPlayed\":{\"value\":7},\"savedTimes\":{},\"questIndices\":{\"ScoreQuest\":1}}");
-        launch = launch.Restart();
+        launch = launch.Declined();
         launch.Set("Unibill.Unibiller", "PaidForTests", true);
         // A hammer bought while signed out: leaving the store offers the sign-in.
         string output = launch.Run("wait 6\ntap MainMenu HammerStore\nwait 3\npress 1500 500\nwait 0.05\npress 1300 500\nwait 0.05\npress 1150 500\n"

@@ -5,10 +5,13 @@ public class StartTests
     [Fact]
     public void StartUpSignsInMakesANewUserAndReachesHome()
     {
-        string output = new Launch().Run("wait 6\n");
+        var launch = new Launch();
+        string output = launch.Run("wait 6\n");
         Assert.Contains("authenticated", output);
         Assert.Contains("made a new one", output);
         Assert.Contains("Entering state: Home", output);
+        // Signed in before: the next launch signs in again.
+        Assert.Contains("user is authenticated", launch.Restart().Run("wait 6\n"));
     }
 
     [Fact]
@@ -34,5 +37,10 @@ public class StartTests
         Assert.True(launch.Active("QuitPopup"));
         string output = launch.Restart().Run("wait 6\nkey Escape\nwait 1\ntap QuitPopup Quit\nwait 1\n");
         Assert.EndsWith("Application.Quit", output.TrimEnd());
+
+        // Closed and opened again within its 0.4 s exit: it stays open.
+        launch = new Launch();
+        launch.Run("wait 6\nkey A\nwait 0.5\ntap Popups ClosePopup\nwait 0.1\nkey A\nwait 1\n");
+        Assert.True(launch.Active("QuitPopup"));
     }
 }

@@ -23,7 +23,7 @@ public class StoreTests
         return ((IEnumerable)launch.User("hammersOwned")).Cast<object>().Any(h => h.ToString() == hammer.ToString());
     }
 
-    /// <summary>A launch after one that signed in: the player is now signed out.</summary>
+    /// <summary>A launch after one that signed in, the sign-in then declined: the player is now signed out.</summary>
     static Launch Later(string purchased = "", int gamesPlayed = 0)
     {
         var first = new Launch();
@@ -31,7 +31,7 @@ public class StoreTests
         string user = Path.Combine(first.DataPath, "user.json");
         File.WriteAllText(user, File.ReadAllText(user).Replace("\"gamesPlayed\":{\"value\":0}", "\"gamesPlayed\":{\"value\":" + gamesPlayed + "}"));
         File.AppendAllLines(Path.Combine(first.DataPath, "PlayerPrefs.txt"), purchased.Split(' ', System.StringSplitOptions.RemoveEmptyEntries).Select(id => "i\tUnibill.purchases." + id + "\t1"));
-        var launch = first.Restart();
+        var launch = first.Declined();
         launch.Set("Settings", "CompletedTutorial", true);
         return launch;
     }
@@ -46,8 +46,9 @@ public class StoreTests
         Assert.Contains("[HammerPrice] $0.99\n[HammerNumber] 2/12\n", output);
         Assert.Contains("[HammerPrice] -\n[HammerNumber] 1/12\n> tap HammerStore Exit", output);
         Assert.Contains("Entering state: Home", output.Substring(output.IndexOf("> tap HammerStore Exit")));
-        // The map is scrolled aside again.
+        // The map is scrolled aside again, and the hammers laid out for the store are gone.
         Assert.Equal(-1f, Launch.Field(launch.Get("Map", "mapScroller"), "_offset"));
+        Assert.False(launch.Active("Hammer5(Clone)"));
 
         launch = Later();
         output = launch.Run("wait 6\ntap MainMenu Play\nwait 1\n" + Lose + "tap EndScreen Store\nwait 3\npress 960 500\nwait 0.5\nrelease\ntap HammerStore Exit\nwait 1\n");

@@ -47,7 +47,7 @@ namespace Ads
 
 		public void OnRotated(bool isPortrait)
 		{
-			bool portraitMode = _primaryIsPortrait && isPortrait;
+			bool portraitMode = _primaryIsPortrait == isPortrait;
 			if (!portraitMode && _secondary == null)
 			{
 				_secondary = GetService();

@@ -21,6 +21,7 @@ namespace Ads
 		public void Init(string adId, bool showOnLoad, BannerPos pos)
 		{
 			isShowing = showOnLoad;
+			_pos = pos;
 			CalculateBannerSize();
 
 			GameObject go = new GameObject("GUI Ad Banner");

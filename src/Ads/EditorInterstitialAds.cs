@@ -26,7 +26,12 @@ namespace Ads
 
         public void ShowAd(Action<AdResult> callback, bool incentivised)
         {
-            _guiInter.ShowInterstitial(callback);
+            if (OnAdOpened != null) OnAdOpened.Invoke();
+            _guiInter.ShowInterstitial(result =>
+            {
+                if (OnAdClosed != null) OnAdClosed.Invoke();
+                if (callback != null) callback.Invoke(result);
+            });
         }
     }
 }

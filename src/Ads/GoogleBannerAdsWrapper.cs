@@ -26,7 +26,7 @@ namespace Ads
 
 		public void Init(string adId, bool showOnLoad, BannerPos pos)
 		{
-			var adPosition = pos == BannerPos.Bottom ? AdPosition.Top : AdPosition.Bottom;
+			var adPosition = pos == BannerPos.Bottom ? AdPosition.Bottom : AdPosition.Top;
 			_bannerSize = AdSize.Banner;
 			_banner = new BannerView(adId, _bannerSize, adPosition);
 			_banner.AdFailedToLoad += OnAdFailedToLoad;
@@ -100,7 +100,7 @@ namespace Ads
 			else
 			{
 				height = Screen.height * 0.1f;
-				width = height * (_bannerSize.Width/_bannerSize.Height);
+				width = height * ((float)_bannerSize.Width/_bannerSize.Height);
 			}
 			float left = (Screen.width - width) / 2;
 			float top = _bannerPos == BannerPos.Bottom ? 0 : Screen.height - height;

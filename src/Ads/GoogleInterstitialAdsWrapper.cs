@@ -22,7 +22,9 @@ namespace Ads
 
         public void Init(string adId)
         {
+            if (_interstitial != null) _interstitial.Destroy();
             _interstitial = new InterstitialAd(adId);
+            _interstitial.AdLoaded += AdLoaded;
             _interstitial.AdOpened += AdOpened;
             _interstitial.AdClosed += AdClosed;
             _interstitial.AdFailedToLoad += OnAdFailedToLoad;
@@ -40,6 +42,11 @@ namespace Ads
             if (OnAdClosed != null) OnAdClosed.Invoke();
             if (cachedCallback != null) cachedCallback.Invoke(AdResult.Finished);
             Load();
+        }
+
+        private void AdLoaded(object sender, EventArgs eventArgs)
+        {
+            failedLoads = 0;
         }
 
         private void AdOpened(object sender, EventArgs eventArgs)

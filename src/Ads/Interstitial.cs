@@ -11,7 +11,7 @@ namespace Ads
         {
             _imageMediator.AddService(new FullScreenService(new GoogleInterstitialAdsWrapper(), "YOUR_ADMOB_INTERSTITIAL_ANDROID_ID", "YOUR_ADMOB_INTERSTITIAL_IOS_ID"));
             _imageMediator.Initialise();
-            _imageMediator.AssignEvents(OnAdOpened,OnAdClosed);
+            _imageMediator.AssignEvents(() => { if (OnAdOpened != null) OnAdOpened.Invoke(); }, () => { if (OnAdClosed != null) OnAdClosed.Invoke(); });
         }
 
         public void Launch()

@@ -42,11 +42,11 @@ public class Ball : MonoBehaviour
 		ballsAlive++;
 
 		// Only the first ball of a game is watched. It loses the flag when hit, and reaching the
-		// castle while still flagged unlocks achievement 18.
+		// castle while still flagged unlocks Pay Attention.
 		payAttentionBall = ballsThisGame == 0;
 		ballsThisGame++;
 		if (ballsAlive == 20)
-			Achievements.UnlockAchievement(10);
+			Achievements.UnlockAchievement(Achievements.A_PROFESSIONAL_JUGGLING);
 	}
 
 
@@ -175,7 +175,7 @@ public class Ball : MonoBehaviour
                     EndGame();
 
 				if (payAttentionBall)
-					Achievements.UnlockAchievement(18);
+					Achievements.UnlockAchievement(Achievements.A_PAY_ATTENTION);
             }
             else if (time == 1)
             {

@@ -198,7 +198,7 @@ public class Cart : MonoBehaviour
 	}
     /// <summary>
     /// First call flings the cart and stops it moving. A call while it is flung credits coins and
-    /// unlocks achievement 2.
+    /// unlocks Class Act.
     /// </summary>
     public void Smash()
     {
@@ -213,7 +213,7 @@ public class Cart : MonoBehaviour
         else
         {
             Credit();
-            Achievements.UnlockAchievement(2);
+            Achievements.UnlockAchievement(Achievements.A_CLASS_ACT);
             AudioManager.PlaySound(SoundFX.CartDestroy);
         }
     }

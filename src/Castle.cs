@@ -72,12 +72,12 @@ public class Castle : MonoBehaviour
     private void RemoveFlag(int flag)
     {
         flagParticles[flag].SetActive(true);
-        // Losing flag 2 starts the clock; losing flag 0 within 2 s of it unlocks achievement 16.
+        // Losing flag 2 starts the clock; losing flag 0 within 2 s of it unlocks Feels Bad Man.
         if (flag == 2)
             firstFlagFallTime = Time.time;
 	    if (flag == 0 && Time.time - firstFlagFallTime < 2)
 	    {
-	        Achievements.UnlockAchievement(16);
+	        Achievements.UnlockAchievement(Achievements.A_FEELS_BAD_MAN);
         }
 	        
 

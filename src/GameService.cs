@@ -97,13 +97,13 @@ public class GameService
             Authenticate(() => 
             {
                 if (!Social.localUser.authenticated) { return; }
-                Achievements.UnlockAchievement(6);
+                Achievements.UnlockAchievement(Achievements.A_LEADING_THE_WAY);
                 Social.ShowLeaderboardUI(); 
             });
         }
         else
         {
-            Achievements.UnlockAchievement(6);
+            Achievements.UnlockAchievement(Achievements.A_LEADING_THE_WAY);
             Social.ShowLeaderboardUI();
         }
     }

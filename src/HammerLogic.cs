@@ -302,7 +302,7 @@ public class HammerLogic : MonoBehaviour
                     
                     if(hitOnFirstSwing && progression > .4f)
                     {
-                        Achievements.UnlockAchievement(8);
+                        Achievements.UnlockAchievement(Achievements.A_PREPARE_FOR_TROUBLE);
                     }
                 }
             }

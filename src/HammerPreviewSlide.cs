@@ -53,7 +53,7 @@ public class HammerPreviewSlide : MonoBehaviour {
     }
 
     public void Preview(int slot) {
-        Achievements.UnlockAchievement(7);
+        Achievements.UnlockAchievement(Achievements.A_TRIAL_BY_FIRE);
         Analytics.Event("Slides:Loan:Chose Hammer ", _displayedHammers[slot]);
         HammerList.PreviewHammer = _displayedHammers[slot];
         HammerList.Previews = 3;

@@ -485,7 +485,7 @@ public class HammerSelect : MonoBehaviour
 
             if (UserAssistant.LocalUser.hammersOwned.Count >= 10)
             {
-                Achievements.UnlockAchievement(12);
+                Achievements.UnlockAchievement(Achievements.A_VARIETY_PACK);
             }
         }
         else

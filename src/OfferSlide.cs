@@ -26,7 +26,7 @@ public class OfferSlide : MonoBehaviour {
         AudioManager.PlaySound(SoundFX.Button);
         Purchasing.Purchase(HammerList.Instance.GetProductId(offeredHammer), (succeeded) => {
             if (succeeded) {
-                Achievements.UnlockAchievement(11);
+                Achievements.UnlockAchievement(Achievements.A_HAMMER_TIME);
                 UserAssistant.AddHammer(offeredHammer, null);
                 HammerList.Index = offeredHammer;
                 UserAssistant.DisableAds(null);

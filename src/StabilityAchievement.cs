@@ -47,10 +47,10 @@ public class StabilityAchievement : MonoBehaviour
         switch (type)
         {
             case StabilityAchievements.BirdWatching:
-                return 13;
+                return Achievements.A_BIRD_WATCHING;
 
             case StabilityAchievements.Coconuts:
-                return 14;
+                return Achievements.A_THATS_NUTS;
         }
 
         return -1;

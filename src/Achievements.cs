@@ -55,21 +55,6 @@ public static class Achievements
 	public const int A_FEELS_BAD_MAN = 16;
 	public const int A_SWING_AND_A_MISS = 17;
 	public const int A_PAY_ATTENTION = 18;
-
-	/// <summary>
-	/// The names QuestAssistant unlocks achievements by.
-	/// </summary>
-	public static class Id
-	{
-		public const int BallCleared = A_HAVING_A_BALL;
-		public const int Charger = A_OVERKILL;
-		public const int UnsuspectingCastle = A_SWING_AND_A_MISS;
-		public const int Whirlwind = A_BALL_DESTROYER;
-		public const int GoodWork = A_DEFENDER;
-		public const int Unstoppable = A_SENDING_A_MESSAGE;
-		public const int Zement = A_KING_OF_THE_HILL;
-		public const int InterestedCastle = A_GOODBYE_MY_LOVE;
-	}
     
 
 	static readonly Dictionary<int, AchievementData> _achievements = new Dictionary<int, AchievementData>() 

@@ -172,7 +172,7 @@ public class QuestAssistant : MonoBehaviour {
     }
 
     public static void ReportFullCharge() {
-        Achievements.UnlockAchievement(Achievements.Id.Charger);
+        Achievements.UnlockAchievement(Achievements.A_OVERKILL);
         if (!QuestAquired()) return;
         if (CurrentQuest is ChargeQuest) {
             CurrentQuest.Completed++;
@@ -184,13 +184,13 @@ public class QuestAssistant : MonoBehaviour {
     }
 
     public static void ReportNoHitFullCharge() {
-        Achievements.UnlockAchievement(Achievements.Id.UnsuspectingCastle);
+        Achievements.UnlockAchievement(Achievements.A_SWING_AND_A_MISS);
     }
 
     public static void ReportScore(int score) {
-        if (score >= 50) Achievements.UnlockAchievement(Achievements.Id.GoodWork);
-        if (score >= 100) Achievements.UnlockAchievement(Achievements.Id.Unstoppable);
-        if (score >= 200) Achievements.UnlockAchievement(Achievements.Id.Zement);
+        if (score >= 50) Achievements.UnlockAchievement(Achievements.A_DEFENDER);
+        if (score >= 100) Achievements.UnlockAchievement(Achievements.A_SENDING_A_MESSAGE);
+        if (score >= 200) Achievements.UnlockAchievement(Achievements.A_KING_OF_THE_HILL);
         
         if (!QuestAquired()) return;
         if (CurrentQuest is ScoreQuest) {
@@ -200,7 +200,7 @@ public class QuestAssistant : MonoBehaviour {
     }
 
     public static void ClearedBall(BallType type) {
-        Achievements.UnlockAchievement(Achievements.Id.BallCleared);
+        Achievements.UnlockAchievement(Achievements.A_HAVING_A_BALL);
         if (!QuestAquired()) return;
         if (CurrentQuest is ClearAnyQuest) {
             CurrentQuest.Completed += 1;
@@ -212,7 +212,7 @@ public class QuestAssistant : MonoBehaviour {
     }
 
     public static void HitMultiple(int amount) {
-        if (amount >= 5) Achievements.UnlockAchievement(Achievements.Id.Whirlwind);
+        if (amount >= 5) Achievements.UnlockAchievement(Achievements.A_BALL_DESTROYER);
         if (!QuestAquired()) return;
         if (CurrentQuest is CollateralHitQuest) {
             if (amount >= (CurrentQuest as CollateralHitQuest).collateral)
@@ -228,7 +228,7 @@ public class QuestAssistant : MonoBehaviour {
     }
 
     public static void ReportCartCastleHit() {
-        Achievements.UnlockAchievement(Achievements.Id.InterestedCastle);
+        Achievements.UnlockAchievement(Achievements.A_GOODBYE_MY_LOVE);
     }
 
     public static void ReportBallCastleHit() {

@@ -271,7 +271,7 @@ public class Cart : MonoBehaviour
     /// </summary>
     private void Credit()
     {
-        ScoreKeeper.CartCoinsCollected += (int)Constants.COINS_FOR_CART;
+        ScoreKeeper.CartCoinsCollected += Constants.COINS_FOR_CART;
         SpawnCoins();
         gameObject.SetActive(false);
         QuestAssistant.ReportCartDestroyed();
@@ -282,7 +282,7 @@ public class Cart : MonoBehaviour
         GameObject moneyBag = GameObject.Instantiate(coins.gameObject);
         moneyBag.transform.position = coins.transform.position;
         moneyBag.SetActive(true);
-        CartCoinVacuum.Spawn((int)Constants.COINS_FOR_CART, transform.position);
+        CartCoinVacuum.Spawn(Constants.COINS_FOR_CART, transform.position);
     }
 
     public void Explode()

@@ -55,7 +55,7 @@ public class FreeGiftSlide : MonoBehaviour {
             SetNotification(next);
         StateMachine.LoadState<PrizeScreen>(State.Prize).WinCoins(Rewards.GiftAmount, CoinPrize.Gift, isHelpTime);
         TimeKeeper.SaveTime("NextGift", next);
-        UserAssistant.SetFreeGiftIndex((int)UserAssistant.LocalUser.freeGiftIndex + 1);
+        UserAssistant.SetFreeGiftIndex(UserAssistant.LocalUser.freeGiftIndex + 1);
         
         // close popup
         if (Popups.IsAnyActive()) {

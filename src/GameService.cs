@@ -84,7 +84,7 @@ public class GameService
     public static void UpdateHighscore(ObscuredInt score)
     {
         if (!Social.localUser.authenticated) { return; }
-        Social.ReportScore((int)score, "LEADERBOARD_ID_PLACEHOLDER", (bool success) =>
+        Social.ReportScore(score, "LEADERBOARD_ID_PLACEHOLDER", (bool success) =>
         {
             Debug.Log("Updated highscore " + success);
         });

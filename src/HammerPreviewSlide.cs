@@ -49,7 +49,7 @@ public class HammerPreviewSlide : MonoBehaviour {
     void SetLayer(GameObject obj) {
         Hammer hammer = obj.GetComponent<Hammer>();
         if (hammer == null) return;
-        (hammer as Hammer).SetVisibilityToUI();
+        hammer.SetVisibilityToUI();
     }
 
     public void Preview(int slot) {

@@ -52,7 +52,7 @@ public class InGameUI : UIState
 
     void OnEnable()
     {
-        UpdateScore((int)ScoreKeeper.Score);
+        UpdateScore(ScoreKeeper.Score);
     }
 
     void OnDestroy()
@@ -64,13 +64,13 @@ public class InGameUI : UIState
     {
         score.text = newScore.ToString();
 
-        if (newScore == (int)ScoreKeeper.Highscore + 1)
+        if (newScore == ScoreKeeper.Highscore + 1)
         {
             newRecord.SetActive(true);
             AudioManager.PlaySound(SoundFX.HighscoreIG);
         }
 
-        highscore.text = string.Format("TOP {0}", Math.Max(newScore, (int)ScoreKeeper.Highscore));
+        highscore.text = string.Format("TOP {0}", Math.Max(newScore, ScoreKeeper.Highscore));
     }
 
     public void OnApplicationPause(bool pause)
@@ -92,7 +92,7 @@ public class InGameUI : UIState
 
     public override void Exit(Action callback = null)
     {
-        QuestAssistant.ReportScore((int)ScoreKeeper.Score);
+        QuestAssistant.ReportScore(ScoreKeeper.Score);
         Ads.AdVendor.Banner.Hide();
         if (newRecord.activeSelf)
         {

@@ -23,7 +23,7 @@ public class MainCamera : MonoBehaviour
 
         cam = gameObject.GetComponent<Camera>();
 
-        float trueRatio = (16 / 9f) / ((float)Screen.width / (float)Screen.height);
+        float trueRatio = (16 / 9f) / ((float)Screen.width / Screen.height);
 
         cam.orthographicSize = cam.orthographicSize * trueRatio;
         cam.orthographicSize = Mathf.Min(cam.orthographicSize, 7.2f);

@@ -42,7 +42,7 @@ public class OfferSlide : MonoBehaviour {
             Setup(HammerList.Instance.hammers[HammerList.PreviewHammer]);
             bonusAmount = Constants.BONUS_COINS_WITH_PREVIEW;
             offeredHammer = HammerList.PreviewHammer;
-            SetText(HammerList.Previews == 1, (int)bonusAmount);
+            SetText(HammerList.Previews == 1, bonusAmount);
             previewing = true;
             HammerList.Previews--;
             Analytics.Event("Slides:Loan:Offer Shown");
@@ -51,7 +51,7 @@ public class OfferSlide : MonoBehaviour {
             bonusAmount = Constants.BONUS_COINS_WITH_OFFER;
             offeredHammer = unowned[UnityEngine.Random.Range(0, unowned.Count)];
             Setup(HammerList.Instance.hammers[offeredHammer]);
-            SetText(false, (int)bonusAmount);
+            SetText(false, bonusAmount);
             previewing = false;
             Analytics.Event("Slides:Offer:Shown");
         }
@@ -91,6 +91,6 @@ public class OfferSlide : MonoBehaviour {
     void SetLayer(GameObject obj) {
         Hammer hammer = obj.GetComponent<Hammer>();
         if (hammer == null) return;
-        (hammer as Hammer).SetVisibilityToUI();
+        hammer.SetVisibilityToUI();
     }
 }

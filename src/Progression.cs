@@ -45,7 +45,7 @@ public static class Progression
 
 	public static int GamesPlayed 
 	{
-		get {return (int)UserAssistant.LocalUser.gamesPlayed;}
+		get {return UserAssistant.LocalUser.gamesPlayed;}
 		
 		set {UserAssistant.LocalUser.gamesPlayed = value; ServerAssistant.Save(null);}
 	}

@@ -23,7 +23,7 @@ public class Spawner : MonoBehaviour
         StateMachine.OnStateEnter += StartClock;
         StateMachine.OnGameOver += OnGameOver;
 
-        _cart = ((GameObject)Instantiate(cart)).GetComponent<Cart>();
+        _cart = Instantiate(cart).GetComponent<Cart>();
         _cart.gameObject.SetActive(false);
     }
 

@@ -136,13 +136,11 @@ public class Cart : MonoBehaviour
 	{
 		if (ScoreKeeper.Score > ScoreKeeper.Highscore)
 		{
-			Action<Action> waitFunction = action => Coroutiner.WaitTimeThenAction(action, .6F);
-			StateMachine.LoadState(State.Highscore, waitFunction: waitFunction);
+			StateMachine.LoadState(State.Highscore, waitFunction: action => Coroutiner.WaitTimeThenAction(action, .6F));
 		}
 		else
 		{
-			Action<Action> waitFunction = action => Coroutiner.WaitTimeThenAction(action, .6F);
-			StateMachine.LoadState(State.GameOver, waitFunction: waitFunction);
+			StateMachine.LoadState(State.GameOver, waitFunction: action => Coroutiner.WaitTimeThenAction(action, .6F));
 		}
 	}
 

@@ -65,8 +65,7 @@ public class EndScreen : UIState
 
     public void Store()
     {
-        Action<Action> centerMap = Map.CenterMap;
-        HammerStore store = StateMachine.LoadState<HammerStore>(State.Store, null, centerMap);
+        HammerStore store = StateMachine.LoadState<HammerStore>(State.Store, null, Map.CenterMap);
         store.exitState = State.GameOver;
 
         castle.Rebuild();

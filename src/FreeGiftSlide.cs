@@ -29,8 +29,7 @@ public class FreeGiftSlide : MonoBehaviour {
         notAvailable.SetActive(!passedTime);
 
         if (passedTime == false) {
-            TimeSpan t = TimeKeeper.TimeRemaining("NextGift");
-            timeLeft.text = Formating.FormatDateTime(t);
+            timeLeft.text = Formating.FormatDateTime(TimeKeeper.TimeRemaining("NextGift"));
             Analytics.Event("Slides:Gift:TImeRemaingShown");
         } else {
             Analytics.Event("Slides:Gift:Offered");

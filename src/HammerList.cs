@@ -98,8 +98,7 @@ public class HammerList : MonoBehaviour
 
     public string GetProductId(int index)
     {
-        Hammer h = hammers[index].GetComponent<Hammer>();
-        return h.productId;
+        return hammers[index].GetComponent<Hammer>().productId;
     }
 
     public void RestoreProduct(string id)

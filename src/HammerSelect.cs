@@ -453,8 +453,7 @@ public class HammerSelect : MonoBehaviour
     {
         _lockSwipe = true;
 
-        Hammer hammerObj = hammers[FocusedHammer].GetComponent<Hammer>();
-        Purchasing.Purchase(hammerObj.productId, PuchaseComplete, "Store");
+        Purchasing.Purchase(hammers[FocusedHammer].GetComponent<Hammer>().productId, PuchaseComplete, "Store");
 
         store.HideBuy();
     }
@@ -491,8 +490,7 @@ public class HammerSelect : MonoBehaviour
         else
         {
             BitAnalytics.Analytics.Event("Purchasing:Purchase Fail");
-            bool nointernet = Application.internetReachability == NetworkReachability.NotReachable;
-            if (nointernet)
+            if (Application.internetReachability == NetworkReachability.NotReachable)
             {
                 BitAnalytics.Analytics.Event("Purchasing:Purchase Fail - No Internet");
             }

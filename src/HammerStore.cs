@@ -86,8 +86,7 @@ public class HammerStore : UIState
 
         if (ShowExitPopup)
         {
-            PopupType popup = PopupType.GameService;
-            Popups.LoadInbetween(popup, exitState);
+            Popups.LoadInbetween(PopupType.GameService, exitState);
         }
         else
         {
@@ -146,14 +145,13 @@ public class HammerStore : UIState
         Analytics.Event("Exited Store Continuing On");
         AudioManager.MenuBeep();
 
-        PopupType popup = PopupType.GameService;
         if (this.exitState == global::State.GameOver)
         {
             HammerSelect.Instance.SetHammer();
 
             if (ShowExitPopup)
             {
-                Popups.LoadWithAction(popup, () => { StateMachine.ResetGame(State.InGame); });
+                Popups.LoadWithAction(PopupType.GameService, () => { StateMachine.ResetGame(State.InGame); });
             }
             else
             {
@@ -164,7 +162,7 @@ public class HammerStore : UIState
         {
             if (ShowExitPopup)
             {
-                Popups.LoadInbetween(popup, State.InGame);
+                Popups.LoadInbetween(PopupType.GameService, State.InGame);
             }
             else
             {

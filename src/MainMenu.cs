@@ -60,9 +60,7 @@ public class MainMenu : UIState
 
     public void Play()
     {
-        Action<Action> scroll = Map.CenterMap;
-
-        StateMachine.LoadState(State.InGame, null, scroll);
+        StateMachine.LoadState(State.InGame, null, Map.CenterMap);
         AudioManager.MenuBeep();
 
         Analytics.Event("Started Game:From Main Menu");
@@ -70,9 +68,7 @@ public class MainMenu : UIState
 
     public void HammerStore()
     {
-        Action<Action> scroll = Map.CenterMap;
-
-        StateMachine.LoadState<global::HammerStore>(global::State.Store, null, scroll).exitState = State.Home;
+        StateMachine.LoadState<global::HammerStore>(global::State.Store, null, Map.CenterMap).exitState = State.Home;
         AudioManager.MenuBeep();
 
         Analytics.Event("Opened Store:From Main Menu");

@@ -41,15 +41,11 @@ public static class Purchasing
 			purchaseCallBack(true);
 			purchaseCallBack = null;
 
-			string receipt = string.Empty;
-			string signature = string.Empty;
 			UnibillReceipt receiptObj;
 			bool correctFormat = ParseGoogleReceipt(obj.Receipt, out receiptObj);
-			receipt = receiptObj.json;
-			signature = receiptObj.signature;
 
 			Debug.Log("correctFormat: "+correctFormat);
-			BitAnalytics.Analytics.Transaction(obj.PurchasedItem.isoCurrencySymbol, 1, "Hammer", obj.PurchasedItem.Id, PurchaseSource, receipt, signature);
+			BitAnalytics.Analytics.Transaction(obj.PurchasedItem.isoCurrencySymbol, 1, "Hammer", obj.PurchasedItem.Id, PurchaseSource, receiptObj.json, receiptObj.signature);
 		}
 		else
 		{
@@ -72,8 +68,7 @@ public static class Purchasing
 	{
 		try
 		{
-			UnibillReceipt iapReceipt = FileIO.Deserialize<UnibillReceipt>(receipt);
-			receiptObj = iapReceipt;
+			receiptObj = FileIO.Deserialize<UnibillReceipt>(receipt);
 			return true;
 		}
 		catch

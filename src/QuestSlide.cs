@@ -21,8 +21,7 @@ public class QuestSlide : MonoBehaviour {
             multiLine.SetActive(false);
             nextQuest.SetActive(true);
 
-            TimeSpan t = QuestAssistant.NextQuestTime;
-            timeRemaining.text = Formating.FormatDateTime(t);
+            timeRemaining.text = Formating.FormatDateTime(QuestAssistant.NextQuestTime);
             SetButtonState(false);
             Analytics.Event("Slides:Quest:QuestNotAvailable");
         } else {

@@ -9,8 +9,7 @@ public class RemindersPopup : Popup {
     private void OnEnable() {
         // The remaining time is shown once, on enable, and is not refreshed while the popup is
         // open.
-        var time = TimeKeeper.TimeRemaining("NextGift");
-        timeRemaining.text = Formating.FormatDateTime(time);
+        timeRemaining.text = Formating.FormatDateTime(TimeKeeper.TimeRemaining("NextGift"));
     }
 
     public void Yes() {

@@ -339,7 +339,7 @@ public class HammerSelect : MonoBehaviour
 
             if (i == maxHammer)
             {
-                yield return StartCoroutine(DropHammer(hammers[i], start, dest, 0.5f));
+                yield return StartCoroutine(DropHammer(hammers[i], start, dest, duration));
             }
             else
             {
@@ -392,7 +392,7 @@ public class HammerSelect : MonoBehaviour
 
             if (i == minHammer)
             {
-                yield return StartCoroutine(DropHammer(hammers[i], start, dest, 0.5f));
+                yield return StartCoroutine(DropHammer(hammers[i], start, dest, duration));
             }
             else
             {

@@ -287,8 +287,8 @@ public class Ball : MonoBehaviour
 	/// </summary>
 	public void MaxTime(float xPos)
 	{
-		float minSpeed = Slope.DetermineOffset(xPos + radius, radius);
-		time = Mathf.Max(minSpeed, time);
+		float minTime = Slope.DetermineOffset(xPos + radius, radius);
+		time = Mathf.Max(minTime, time);
 		transform.position = GetPos(time);
 		anim.SetTrigger("Hit");
 	}

@@ -10,13 +10,13 @@ public class HammerPreviewSlide : MonoBehaviour {
     void OnEnable() {
         var hammers = HammerList.Instance.UnownedHammers();
         _displayedHammers = new List<int>();
-        HashSet<int> waste = new HashSet<int>();
+        HashSet<int> drawn = new HashSet<int>();
         Analytics.Event("Slides:Loan:Shown");
 
         while (_displayedHammers.Count < 3) {
             int rand = UnityEngine.Random.Range(0, hammers.Count);
-            if (!waste.Contains(rand)) {
-                waste.Add(rand);
+            if (!drawn.Contains(rand)) {
+                drawn.Add(rand);
                 _displayedHammers.Add(hammers[rand]);
             }
         }

@@ -182,8 +182,6 @@ public class HammerStore : UIState
         Exit();
     }
 
-    static Action wb;
-
     public void SetPlace(int focusedHammer)
     {
         int amount = HammerList.Instance.hammers.Length;

@@ -40,7 +40,7 @@ public class Popups : MonoBehaviour {
         Popups.Load(type, false);
     }
 
-    void _Load(PopupType type, bool loadInIsolation, State onExit) {
+    void _Load(PopupType type, bool loadInIsolation, State stateOnExit) {
         // Only the last popup loaded is tracked, and loading another does not close the current
         // one.
         _activePopup = _popupRegister[type];
@@ -48,7 +48,7 @@ public class Popups : MonoBehaviour {
         if (loadInIsolation) {
             // In isolation the game switches to State.None, and the given state is loaded again
             // when the popup closes.
-            loadOnExit = onExit;
+            loadOnExit = stateOnExit;
 
             StateMachine.LoadState(State.None,
                 delegate {
